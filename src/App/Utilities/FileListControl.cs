@@ -10,7 +10,7 @@ namespace App.Utilities
 {
     class FileListControl : GlacialList
     {
-        private static readonly Regex sizePattern = new Regex(@"[^a-zA-Z0-9\.,]+", RegexOptions.Compiled | RegexOptions.CultureInvariant);
+        private static readonly Regex sizePattern = new Regex(@"[a-zA-Z0-9\.,]+", RegexOptions.Compiled | RegexOptions.CultureInvariant);
 
         private enum SortColumn
         {
