@@ -72,9 +72,11 @@ namespace App
                 Stopwatch watch = Stopwatch.StartNew();
                 for (int i = 0; i < files.Length; i++)
                 {
-                    before += new FileInfo(files[i]).Length;
-                    succeeded &= optiPng.Compress(new FileInfo(files[i]));
-                    after += new FileInfo(files[i]).Length;
+                    FileInfo file = new FileInfo(files[i]);
+                    before += file.Length;
+                    succeeded &= optiPng.Compress(file);
+                    file.Refresh();
+                    after += file.Length;
                     if (isFolder)
                     {
                         int done = i + 1;
