@@ -58,13 +58,7 @@ namespace MBOXtractor.Tests
             list.AddPath(file);
             list.AddPath(Path.Combine(root, "pics"));
             list.AddPath(Path.Combine(root, "empty"));
-            try
-            {
-                list.AddPath(Path.Combine(root, "missing.png"));
-            }
-            catch (FileNotFoundException)
-            {
-            }
+            list.AddPath(Path.Combine(root, "missing.png"));
 
             Assert.Equal(new[] { "one.png", Path.Combine(root, "pics"), Path.Combine(root, "empty") },
                 list.Items.Select(item => item.Text).ToArray());
@@ -136,6 +130,9 @@ namespace MBOXtractor.Tests
             // A file shows its name and a folder its path.
             Assert.Equal(new[] { folder, empty, file }, list.SortedTags(0, SortDirections.Ascending));
             Assert.Equal(new[] { file, empty, folder }, list.SortedTags(0, SortDirections.Descending));
+            // A ratio small enough to show with an exponent, such as 1E-05.
+            list.UpdateItemStats(file, 1, 100000);
+            Assert.Equal(new[] { empty, file, folder }, list.SortedTags(3, SortDirections.Ascending));
         }
 
         [Fact]

@@ -10,7 +10,7 @@ namespace App.Utilities
 {
     class FileListControl : GlacialList
     {
-        private static readonly Regex sizePattern = new Regex(@"[a-zA-Z0-9\.,]+", RegexOptions.Compiled | RegexOptions.CultureInvariant);
+        private static readonly Regex sizePattern = new Regex(@"[a-zA-Z0-9\.,\-]+", RegexOptions.Compiled | RegexOptions.CultureInvariant);
 
         private enum SortColumn
         {
@@ -45,7 +45,7 @@ namespace App.Utilities
 
         public void AddPath(string source)
         {
-            if ((File.GetAttributes(source) & FileAttributes.Directory) == FileAttributes.Directory)
+            if (Directory.Exists(source))
             {
                 string[] searchPatterns = FilePatterns.SearchPatterns;
                 string pattern = searchPatterns[0];
@@ -277,6 +277,7 @@ namespace App.Utilities
             {
                 GLItem item = lookup[source];
                 this.Items.Remove(item);
+                lookup.Remove(source);
             }
             this.Invalidate();
         }
