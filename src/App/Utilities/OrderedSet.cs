@@ -7,20 +7,16 @@ namespace App.Utilities
     /// Set that ignores duplicates and enumerates in insertion order. The hash set answers lookups
     /// and the linked list keeps the order.
     /// </summary>
-    class OrderedSet<T> : ICollection<T>, IEnumerable<T>, System.Collections.IEnumerable
+    class OrderedSet<T> : ICollection<T>
     {
         HashSet<T> hashSet;
         LinkedList<T> list;
-
-        public OrderedSet()
-        {
-        }
 
         public int Count
         {
             get
             {
-                if ((list) == null)
+                if (list == null)
                 {
                     return 0;
                 }
@@ -40,16 +36,15 @@ namespace App.Utilities
         {
             // Both stores are created together on the first Add; until then every reader treats
             // the set as empty.
-            if ((hashSet) == null)
+            if (hashSet == null)
             {
                 hashSet = new HashSet<T>();
                 list = new LinkedList<T>();
             }
             // A duplicate is not appended, so it keeps its first position.
-            bool added = (hashSet).Add(item);
-            if (added)
+            if (hashSet.Add(item))
             {
-                (list).AddLast((item));
+                list.AddLast(item);
             }
         }
 
@@ -58,8 +53,8 @@ namespace App.Utilities
             // Before any Add the stores are null, and the catch turns this into a no-op.
             try
             {
-                (hashSet).Clear();
-                (list).Clear();
+                hashSet.Clear();
+                list.Clear();
             }
             catch
             {
@@ -70,7 +65,7 @@ namespace App.Utilities
         {
             try
             {
-                return (hashSet).Contains((item));
+                return hashSet.Contains(item);
             }
             catch
             {
@@ -84,7 +79,7 @@ namespace App.Utilities
             {
                 return;
             }
-            (list).CopyTo((array), (arrayIndex));
+            list.CopyTo(array, arrayIndex);
         }
 
         public IEnumerator<T> GetEnumerator()
@@ -95,7 +90,7 @@ namespace App.Utilities
             }
             foreach (T item in list)
             {
-                yield return (item);
+                yield return item;
             }
         }
 
@@ -106,11 +101,11 @@ namespace App.Utilities
                 return false;
             }
             // Both stores drop the item so they stay in step.
-            if ((list.Remove((item))) == false)
+            if (!list.Remove(item))
             {
                 return false;
             }
-            return (hashSet).Remove((item));
+            return hashSet.Remove(item);
         }
 
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
