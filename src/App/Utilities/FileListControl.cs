@@ -47,10 +47,8 @@ namespace App.Utilities
         {
             if (Directory.Exists(source))
             {
-                string[] searchPatterns = FilePatterns.SearchPatterns;
-                string pattern = searchPatterns[0];
                 // Only the first search pattern is used, and the search covers all subdirectories.
-                string[] data = Directory.GetFiles(source, "*" + pattern, SearchOption.AllDirectories);
+                string[] files = Directory.GetFiles(source, "*" + FilePatterns.SearchPatterns[0], SearchOption.AllDirectories);
 
               
 
@@ -58,15 +56,15 @@ namespace App.Utilities
                 dirItem.Text = source;
 
                 // A folder with no matching files is still listed, with an empty size column.
-                if (data.Length >= 1)
+                if (files.Length >= 1)
                 {
                     int count = 0;
                     long size = 0;
-                    for (int i = 0; i < data.Length; i++)
+                    for (int i = 0; i < files.Length; i++)
                     {
                         try
                         {
-                            FileInfo file = new FileInfo(data[i]);
+                            FileInfo file = new FileInfo(files[i]);
                             count++;
                             size += file.Length;
 
@@ -358,7 +356,7 @@ namespace App.Utilities
                 ProgressBar prBar = (ProgressBar)file.SubItems[4].Control;
                 // ProgressBar.Value throws outside Minimum..Maximum, so the percent is clamped
                 // first; for example 130 shows as 100 and -5 as 0.
-                prBar.Value = (int)Math.Max(0, Math.Min(100, percent));
+                prBar.Value = Math.Max(0, Math.Min(100, percent));
             }
         }
     }
