@@ -8,7 +8,7 @@ namespace MBOXtractor.Compressors
     [System.Xml.Serialization.XmlRoot("OptiPng")]
     public class OptiPng : Compressor
     {
-        public OptiPng():base()
+        public OptiPng()
         {
             // By default -o7 is passed; set the level to null to omit the flag and leave the level
             // to optipng.
@@ -43,7 +43,7 @@ namespace MBOXtractor.Compressors
 
             if (this.KeepTimes)
             {
-                args.AppendFormat("-keep ");
+                args.Append("-keep ");
             }
 
             if (this.OptimizationLevel != null)
