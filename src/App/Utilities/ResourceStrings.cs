@@ -19,10 +19,6 @@ namespace App.Utilities
             }
         }
 
-        public ResourceStrings()
-        {
-        }
-
         /// <summary>
         /// Each string is a big-endian length prefix, then that many bytes of UTF-16 text. The top
         /// bits of the first byte select a 1-, 2- or 4-byte prefix.

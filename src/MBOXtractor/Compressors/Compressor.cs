@@ -7,10 +7,6 @@ namespace MBOXtractor.Compressors
     [Serializable]
     public abstract class Compressor
     {
-        public Compressor()
-        {
-        }
-
         public bool Enabled { get; set; }
         public abstract string Name { get; }
         protected abstract string ExecutableName { get; }
